@@ -150,10 +150,11 @@ public class CGameData : IEventListener
     public void loadData()
     {
         // A save with level 0 or score 0 is treated as absent and leaves the current state
-        // untouched; score itself is never read back.
+        // untouched.
         if (PlayerPrefs.GetInt("level") == 0 || PlayerPrefs.GetInt("score") == 0) return;
 
         level = PlayerPrefs.GetInt("level");
+        score = PlayerPrefs.GetInt("score");
         numBalls = PlayerPrefs.GetInt("numBalls");
         numShotsFired = PlayerPrefs.GetInt("numShotsFired");
         numShotsHit = PlayerPrefs.GetInt("numShotsHit");

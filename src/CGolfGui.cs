@@ -174,7 +174,8 @@ public class CGolfGui : MonoBehaviour
 
     public void clickOKButton()
     {
-        // The how-to panel is opened each time until some code stores "true" under "HowToShown".
+        // The how-to panel opens until CHowTo.HowToPanel stores "true" under "HowToShown", so once
+        // a game.
         if (PlayerPrefs.GetString("HowToShown") != "true")
         {
             howToSystem.SendMessage("HowToPanel");
@@ -202,6 +203,9 @@ public class CGolfGui : MonoBehaviour
 
     void OnGUI() 
     {
+        distanceTextBox.doMessageBox();
+        powerUpTextBox.doMessageBox();
+
         if (thumbShadowVisible)
         {
             drawThumbShadow();

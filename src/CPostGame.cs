@@ -94,6 +94,7 @@ public class CPostGame : MonoBehaviour
 		{
 			if (Input.GetKey(KeyCode.Escape))
 			{
+				CGameData.Instance.OnApplicationQuit();
 				Application.Quit();
 				return;
 			}

@@ -40,6 +40,7 @@ public class CStartMenu : MonoBehaviour
 		{
 			if (Input.GetKey(KeyCode.Escape))
 			{
+				CGameData.Instance.OnApplicationQuit();
 				Application.Quit();
 				return;
 			}
@@ -102,6 +103,7 @@ public class CStartMenu : MonoBehaviour
 	public void	quitGame()
 	{
 		Debug.Log("quit game");
+		CGameData.Instance.OnApplicationQuit();
 		Application.Quit();
 	}
 }

@@ -277,6 +277,7 @@ public class CGame : MonoBehaviour, IEventListener
 		
 		if((Application.platform == RuntimePlatform.Android) && Input.GetKey(KeyCode.Escape))
 		{
+			CGameData.Instance.OnApplicationQuit();
 			Application.Quit();
 			return;
 		}
@@ -823,7 +824,7 @@ public class CGame : MonoBehaviour, IEventListener
 			
 			Quaternion curRotation = Quaternion.FromToRotation(transform.forward, ballToInstBackOff); 
 			
-			Instantiate(targetPrefab, spawnAt, curRotation);
+			Transform target = (Transform)Instantiate(targetPrefab, spawnAt, curRotation);
 			
 			// The first numTargets spawned get the bonus flag.
 			if(numTargets > 0)
@@ -850,9 +851,8 @@ public class CGame : MonoBehaviour, IEventListener
 			
 			int movementType = curLevel + 2;
 			
-			// This sets values on the prefab, not on the object just created, so they carry over
-			// to the next Instantiate.
-			targetPrefab.GetComponent<CTarget>().initTarget(bonusTarget, movingTarget, movementType);
+			// Set on the target just made, before its Start.
+			target.GetComponent<CTarget>().initTarget(bonusTarget, movingTarget, movementType);
 		}
 		
 		if((level > 6) && (useSliceMeter))
@@ -1059,7 +1059,7 @@ public class CGame : MonoBehaviour, IEventListener
 		CGameData.Instance.setLevel(level);
 		CGameData.Instance.levelComplete = percent;
 		if(CGameData.Instance.isLevelComplete(percent))
-			CGameData.Instance.score = CGameData.Instance.score + score;
+			CGameData.Instance.score = CGameData.Instance.score + score - oldScore;
 		CGameData.Instance.numShotsFired = numShotsFired;
 		CGameData.Instance.numShotsHit = numShotsHit;
 	}

@@ -19,7 +19,7 @@ public struct MessageBox
         textStyle = style;
         useBox = box;
         okButton = hasOKButton;
-        useDefaultGraphics = false;
+        useDefaultGraphics = true;
     }
 
     public void updateMessageBox(int x, int y, int w, int h, string txt)
@@ -89,7 +89,8 @@ public struct MessageBox
     public void doMessageBox()
     {
         if (!isVisible) return;
-        // Nothing draws unless useDefaultGraphics is set, which every constructor leaves false.
+        // A box shown some other way (the tutorial box, through its EZ GUI panel) clears
+        // useDefaultGraphics.
         if (!useDefaultGraphics) return;
 
         if (useBox)
