@@ -24,6 +24,7 @@ public class CCameraController : MonoBehaviour
 	private Vector3 pathStart;
 	private Vector3 pathEnd;
 	private float pathTimer;
+	private bool pathStarted;
 	
 	void Awake()
 	{
@@ -36,7 +37,6 @@ public class CCameraController : MonoBehaviour
 			startRotations[i] = cameras[i].transform.rotation;
 			startZooms[i] = cameras[i].fieldOfView;
 		}
-		pathTimer = pathTime;
 	}
 	
 	/// <summary>
@@ -83,14 +83,15 @@ public class CCameraController : MonoBehaviour
 		pathEnd = toSky ? skyPoint : cameras[targetCamera].transform.position;
 		getCurCamera().transform.position = pathStart;
 		pathTimer = 0;
+		pathStarted = true;
 	}
 	
 	/// <summary>
-	/// With no flight started there is nothing to wait for.
+	/// A camera that has not set off has not arrived.
 	/// </summary>
 	public bool isCurCamPathFinihsed()
 	{
-		return pathTimer >= pathTime;
+		return pathStarted && pathTimer >= pathTime;
 	}
 	
 	public float angleDiff(int a, int b)
@@ -160,7 +161,7 @@ public class CCameraController : MonoBehaviour
 	void LateUpdate()
 	{
 		Transform cam = getCurCamera().transform;
-		if (pathTimer < pathTime)
+		if (pathStarted && pathTimer < pathTime)
 		{
 			pathTimer += Time.deltaTime;
 			cam.position = Vector3.Lerp(pathStart, pathEnd, pathTimer / pathTime);

@@ -14,6 +14,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
+		static Camera viewing;
 
 		float focal { get { return Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
 
@@ -27,6 +28,17 @@ namespace UnityEngine
 		{
 			Vector3 p = new Vector3((position.x - Screen.width / 2f) * position.z / focal, (position.y - Screen.height / 2f) * position.z / focal, position.z);
 			return transform.rotation * p + transform.position;
+		}
+
+		/// <summary>
+		/// Writes when the view comes from another camera.
+		/// </summary>
+		void OnGUI()
+		{
+			if (viewing == this)
+				return;
+			viewing = this;
+			Engine.trace("view from " + name);
 		}
 	}
 
