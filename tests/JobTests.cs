@@ -163,9 +163,9 @@ public class JobTests : GameTest
 		Assert.Equal(55, Find<CGolfClub>("golfClub").getAngle(), 1);
 		Vector3 ball = GameObject.Find("ball").transform.position;
 		Vector3 toBall = ball - Find<Camera>("clubCamera").transform.position;
-		Assert.Equal(Mathf.Atan2(toBall.z, toBall.x) * Mathf.Rad2Deg, 55, 1);
+		Assert.Equal(55, Mathf.Atan2(toBall.z, toBall.x) * Mathf.Rad2Deg, 1);
 		Vector3 golfer = GameObject.Find("maleGolfer(Clone)").transform.position - ball;
-		Assert.Equal(Mathf.Atan2(golfer.z, golfer.x) * Mathf.Rad2Deg, 145, 1);
+		Assert.Equal(145, Mathf.Atan2(golfer.z, golfer.x) * Mathf.Rad2Deg, 1);
 	}
 
 	[Fact]
