@@ -174,8 +174,8 @@ public class CGolfGui : MonoBehaviour
 
     public void clickOKButton()
     {
-        // The how-to panel opens until CHowTo.HowToPanel stores "true" under "HowToShown", so once
-        // a game.
+        // The how-to panel opens on a game's first OK; CHowTo.HowToPanel then stores "true" under
+        // "HowToShown".
         if (PlayerPrefs.GetString("HowToShown") != "true")
         {
             howToSystem.SendMessage("HowToPanel");

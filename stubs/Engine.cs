@@ -17,8 +17,8 @@ namespace UnityEngine
 		/// Scene builders by name; names match ignoring case.
 		/// </summary>
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
-		public static int frame;
 		public static bool quit;
+		static int frame;
 		public const float fixedStep = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -75,7 +75,6 @@ namespace UnityEngine
 			loading = true;
 			scenes[scene]();
 			loading = false;
-			Application.loadedLevelName = scene;
 			trace("scene " + scene + " loaded");
 			Component[] wake = waking.ToArray();
 			waking.Clear();
@@ -204,7 +203,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-		public static string loadedLevelName = string.Empty;
 
 		/// <summary>
 		/// Takes effect at the end of the frame.

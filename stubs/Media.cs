@@ -153,7 +153,6 @@ namespace UnityEngine
 		public void SetWidth(float start, float end) { }
 		public void SetVertexCount(int count) { positions = new Vector3[count]; }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 
 	public class ParticleEmitter : Component

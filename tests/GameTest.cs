@@ -53,13 +53,22 @@ public abstract class GameTest : IDisposable
 	protected static CTarget[] Targets() { return UnityEngine.Object.FindObjectsOfType(typeof(CTarget)).Cast<CTarget>().ToArray(); }
 
 	/// <summary>
+	/// Loads the level as Continue would and waits for its first message.
+	/// </summary>
+	protected void LoadLevel(int level)
+	{
+		CGameData.Instance.setLevel(level);
+		Application.LoadLevel("TheGame");
+		Run("wait 3");
+	}
+
+	/// <summary>
 	/// Loads the level, closes its first message and waits for the club camera.
 	/// </summary>
 	protected CGame StartLevel(int level)
 	{
-		CGameData.Instance.setLevel(level);
-		Application.LoadLevel("TheGame");
-		Run("wait 3;tap gameGUI clickOKButton;wait 170");
+		LoadLevel(level);
+		Run("tap gameGUI clickOKButton;wait 170");
 		return Find<CGame>("game");
 	}
 

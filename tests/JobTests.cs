@@ -92,9 +92,7 @@ public class JobTests : GameTest
 	[InlineData(15, 33, 3, 36, 2)]
 	public void LevelSetUp(int level, int mandatory, int red, int balls, float sliceTime)
 	{
-		CGameData.Instance.setLevel(level);
-		Application.LoadLevel("TheGame");
-		Run("wait 2");
+		LoadLevel(level);
 		CTarget[] targets = Targets();
 		Assert.Equal(mandatory, targets.Count(t => t.mandatoryTarget));
 		Assert.Equal(red, targets.Count(t => !t.mandatoryTarget && t.powerUp == 1 && t.renderer.material.color.Equals(Color.red)));
@@ -126,9 +124,8 @@ public class JobTests : GameTest
 	[Fact]
 	public void IntroHandsOverToTheClubCameraAndSkyViewGoesAndComesBack()
 	{
-		CGameData.Instance.setLevel(1);
-		Application.LoadLevel("TheGame");
-		Run("wait 3;tap gameGUI clickOKButton;wait 20");
+		LoadLevel(1);
+		Run("tap gameGUI clickOKButton;wait 20");
 		CCameraController cameras = Find<CCameraController>("cameras");
 		CGolfClub club = Find<CGolfClub>("golfClub");
 		Assert.Equal(1, cameras.getCurCameraIndex());
@@ -227,9 +224,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void MovingTargetsFollowTheirPathAboveTenUnits()
 	{
-		CGameData.Instance.setLevel(5);
-		Application.LoadLevel("TheGame");
-		Run("wait 2");
+		LoadLevel(5);
 		CTarget[] moving = Targets().Where(t => t.movingTarget).ToArray();
 		Assert.NotEmpty(moving);
 		Vector3 start = moving[0].transform.position;
@@ -253,10 +248,12 @@ public class JobTests : GameTest
 		string shown = "";
 		for (int i = 0; i < 3; i++)
 		{
-			int balls = game.numBalls, score = game.score;
+			int balls = game.numBalls, score = game.score, from = Shown.Length;
 			Hit(still[i]);
 			int points = Find<CProjectileScript>("ball").collectedScore;
-			shown = Run("wait 110");
+			Run("wait 110");
+			shown = Shown.Substring(from);
+			Assert.Equal(!still[i].mandatoryTarget, shown.Contains("label: Extra Ball!"));
 			Assert.Equal(score + points, game.score);
 			Assert.Equal(balls + (still[i].mandatoryTarget ? -1 : 1), game.numBalls);
 			Assert.Contains("[shotsText] text: " + game.numBalls, shown);
@@ -286,7 +283,9 @@ public class JobTests : GameTest
 	{
 		StartLevel(7);
 		CGolfClub club = Find<CGolfClub>("golfClub");
-		Run("press 400 310;wait 2;move 400 200;wait 210");
+		string meter = Run("press 400 310;wait 2;move 400 200;wait 210");
+		Assert.Contains("texture progressBarFull", meter);
+		Assert.Matches(@"label: 0\.\d+s", meter);
 		Assert.True(club.clubInMotion);
 		Assert.True(club.slice > 0);
 		Run("release;wait 400");
@@ -321,9 +320,8 @@ public class JobTests : GameTest
 	[Fact]
 	public void AchievementIsAwardedOnceAndSavedUnderItsKey()
 	{
-		CGameData.Instance.setLevel(2);
-		Application.LoadLevel("TheGame");
-		Run("wait 3;tap gameGUI clickOKButton");
+		LoadLevel(2);
+		Run("tap gameGUI clickOKButton");
 		CGameData.Instance.awardAchievement(CGameData.ACHIEVEMENT_LONG_SHOT);
 		CGameData.Instance.awardAchievement(CGameData.ACHIEVEMENT_LONG_SHOT);
 		Assert.Equal(2, EventManager.instance.getNumEvents());

@@ -56,8 +56,8 @@ public class RuleTests : GameTest
 		square.render();
 		line.render();
 		string drawn = Shown.Substring(from);
-		Assert.Single(drawn.Split('\n').Where(l => l.Contains("GL QUADS drawn: 4 vertices")));
-		Assert.Single(drawn.Split('\n').Where(l => l.Contains("GL LINES drawn: 30 vertices")));
+		Assert.Single(drawn.Split('\n'), l => l.Contains("GL QUADS drawn: 4 vertices"));
+		Assert.Single(drawn.Split('\n'), l => l.Contains("GL LINES drawn: 30 vertices"));
 	}
 
 	[Fact]
@@ -107,9 +107,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void CameraTurnsStopAtTheirAngleAndTakeTheShortWayWhenAsked()
 	{
-		CGameData.Instance.setLevel(2);
-		Application.LoadLevel("TheGame");
-		Run("wait 2");
+		LoadLevel(2);
 		CCameraController cameras = Find<CCameraController>("cameras");
 		Transform club = cameras.cameras[0].transform, intro = cameras.cameras[1].transform;
 		cameras.selectCamera(1);
