@@ -25,10 +25,14 @@ public abstract class GameTest : IDisposable
 		Play.Start();
 	}
 
+	/// <summary>
+	/// A script's exception is logged and play goes on, as in Unity, so none may show.
+	/// </summary>
 	public void Dispose()
 	{
 		Console.SetOut(console);
 		File.Delete(prefs);
+		Assert.DoesNotContain("error: ", Shown);
 	}
 
 	protected string Shown { get { return output.ToString(); } }
