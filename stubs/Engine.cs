@@ -19,7 +19,7 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
 		public static bool quit;
 		static int frame;
-		public const float fixedStep = 0.02f;
+		const float fixedStep = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Component> waking = new List<Component>();

@@ -48,12 +48,14 @@ namespace UnityEngine
 		public Texture2D background;
 	}
 
+	/// <summary>
+	/// Styles are not drawn, so a style name gives a plain style.
+	/// </summary>
 	public class GUIStyle
 	{
-		public string name;
 		public GUIStyleState normal = new GUIStyleState();
 
-		public static implicit operator GUIStyle(string styleName) { return new GUIStyle { name = styleName }; }
+		public static implicit operator GUIStyle(string styleName) { return new GUIStyle(); }
 	}
 
 	public static class GUIUtility
