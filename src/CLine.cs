@@ -30,9 +30,9 @@ public class CLine : CPrimitiveShape
 				GL.Vertex3(rect.width+i,rect.height,0);
 			}
 		GL.End();
-		GL.End();
 		
 		GL.PopMatrix();
+		Destroy(mat);
 		
 		
 		draw=false;

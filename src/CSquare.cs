@@ -25,6 +25,7 @@ public class CSquare : CPrimitiveShape
 		GL.Vertex3(rect.x+rect.width,rect.y+rect.height,0);
 		GL.End();
 		GL.PopMatrix();
+		Destroy(mat);
 		
 		draw=false;
 	}

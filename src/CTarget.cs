@@ -122,7 +122,6 @@ public class CTarget : MonoBehaviour
 			float marginY = Mathf.Abs(transform.position.y - col.contacts[0].point.y);
 			float factor = (coll.size.x + coll.size.y)/2;
 			factor -= (marginX + marginY);
-			pointValue += (int)(factor/2);
 
 	
 			CProjectileScript ball=(((Component)col.collider).GetComponent(typeof (CProjectileScript)) as CProjectileScript);
@@ -130,6 +129,7 @@ public class CTarget : MonoBehaviour
 			// A ball that has already bounced neither scores nor destroys the target.
 			if(ball.firstBounce==false)
 			{
+				pointValue += (int)(factor/2);
 				Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 				if(powerUp==1)
 				{

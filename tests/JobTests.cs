@@ -211,6 +211,13 @@ public class JobTests : GameTest
 	public void HittingATargetScoresAndRemovesIt()
 	{
 		StartLevel(1);
+		CTarget target = Targets()[0];
+		int value = target.pointValue;
+		// A ball that has already bounced leaves the target and its value as they were.
+		Find<CProjectileScript>("ball").firstBounce = true;
+		Hit(target);
+		Assert.Equal(value, target.pointValue);
+		Assert.Contains("[shotsText] text: 3", Run("wait 110"));
 		string hit = Swing(232, 200);
 		Assert.Contains("instantiated explosion(Clone)", hit);
 		Assert.Contains("destroyed target(Clone)", hit);
