@@ -114,7 +114,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> d in doomed.Where(d => d.Value <= Time.time + 1e-4f).ToArray())
 			{
 				doomed.Remove(d);
-				GameObject go = d.Key as GameObject ?? ((Component)d.Key).gameObject;
+				GameObject go = d.Key as GameObject ?? (d.Key as Component)?.gameObject;
 				if (go)
 				{
 					trace("destroyed " + go.name);

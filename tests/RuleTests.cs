@@ -55,6 +55,7 @@ public class RuleTests : GameTest
 		line.render();
 		square.render();
 		line.render();
+		Engine.Frame();
 		string drawn = Shown.Substring(from);
 		Assert.Single(drawn.Split('\n'), l => l.Contains("GL QUADS drawn: 4 vertices"));
 		Assert.Single(drawn.Split('\n'), l => l.Contains("GL LINES drawn: 30 vertices"));
