@@ -89,7 +89,7 @@ public class CCameraController : MonoBehaviour
 	/// <summary>
 	/// A camera that has not set off has not arrived.
 	/// </summary>
-	public bool isCurCamPathFinihsed()
+	public bool isCurCamPathFinished()
 	{
 		return pathStarted && pathTimer >= pathTime;
 	}

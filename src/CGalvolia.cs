@@ -139,7 +139,7 @@ public class CGalvolia : MonoBehaviour
         transform.position = newPosition;
 
         // Atan2(x, z) gives the yaw that faces the centre point.
-        float angleV2 = Mathf.Atan2(point.position.x - transform.position.x, point.position.z - transform.position.z) * 180 / Mathf.PI;
-        transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, angleV2, transform.rotation.eulerAngles.z);
+        float facingAngle = Mathf.Atan2(point.position.x - transform.position.x, point.position.z - transform.position.z) * 180 / Mathf.PI;
+        transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, facingAngle, transform.rotation.eulerAngles.z);
     }
 }

@@ -95,8 +95,8 @@ public class CGameData : IEventListener
             return true;
         }
 
-        string cgameData = (evt.GetData() as string);
-        Debug.Log("CGameData Event received: " + evt.GetName() + " with data: " + cgameData);
+        string data = (evt.GetData() as string);
+        Debug.Log("CGameData Event received: " + evt.GetName() + " with data: " + data);
 
         return false;
     }

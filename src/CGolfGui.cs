@@ -125,13 +125,13 @@ public class CGolfGui : MonoBehaviour
         GUI.matrix = backupMatrix;
     }
 
-    public void updateSwingPowerText(float powerPercet, int x = -1, int y = -1)
+    public void updateSwingPowerText(float powerPercent, int x = -1, int y = -1)
     {
-        powerPercet *= 100;
-        powerPercet = Mathf.Round(powerPercet);
-        powerUIText.Text = powerPercet.ToString() + " %";
+        powerPercent *= 100;
+        powerPercent = Mathf.Round(powerPercent);
+        powerUIText.Text = powerPercent.ToString() + " %";
         // Zero power shows no text instead of "0 %".
-        if (powerPercet == 0)
+        if (powerPercent == 0)
         {
             powerUIText.Text = string.Empty;
         }

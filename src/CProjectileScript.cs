@@ -119,18 +119,18 @@ public class CProjectileScript : MonoBehaviour
 
 	private bool isVelocityInRange(Vector3 min, Vector3 max)
 	{
-		float aX,bY,cZ,x;
+		float speedX,speedY,speedZ,speedSum;
 		
 		// Only the x component is floored before summing.
-		aX=Mathf.Floor(Mathf.Abs(rigidbody.velocity.x));
-		bY=Mathf.Abs(rigidbody.velocity.y);
-		cZ=Mathf.Abs(rigidbody.velocity.z);
+		speedX=Mathf.Floor(Mathf.Abs(rigidbody.velocity.x));
+		speedY=Mathf.Abs(rigidbody.velocity.y);
+		speedZ=Mathf.Abs(rigidbody.velocity.z);
 		
-		x=aX+bY+cZ;
+		speedSum=speedX+speedY+speedZ;
 
 		// Both bounds are exclusive and compare sums, so the max argument (1,-1,1) gives an upper
 		// limit of 1.
-		if (x>min.x+min.y+min.z && x < max.x+max.y+max.z)
+		if (speedSum>min.x+min.y+min.z && speedSum < max.x+max.y+max.z)
 		{
 			return true;
 		}

@@ -338,7 +338,7 @@ public class CGame : MonoBehaviour, IEventListener
 				else
 					camController.alignCameraAngles(CLUB_CAM);
 			}
-			if(camController.isCurCamPathFinihsed())
+			if(camController.isCurCamPathFinished())
 			{
 				if((!gui.skyView)&&(camController.angleDiff(INTRO_CAM, CLUB_CAM) < 5))
 				{
