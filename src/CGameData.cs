@@ -204,7 +204,7 @@ public class CGameData : IEventListener
     {
         // Hits over fires as a percentage, e.g. 3 of 4 gives 75; 0 of 0 gives NaN, which is mapped
         // to 0.
-        accuracy = (float)numShotsHit;
+        accuracy = numShotsHit;
         accuracy /= numShotsFired;
         accuracy *= 100;
 

@@ -114,7 +114,7 @@ public class CTarget : MonoBehaviour
 	{
 		if (col.collider.name == "ball")
 		{
-			BoxCollider coll = (BoxCollider)GetComponent(typeof(BoxCollider));
+			BoxCollider coll = GetComponent<BoxCollider>();
 
 			// Hits nearer the centre add more: half of (mean box size minus x and y distance from
 			// centre), which can go negative.
@@ -124,7 +124,7 @@ public class CTarget : MonoBehaviour
 			factor -= (marginX + marginY);
 
 	
-			CProjectileScript ball=(((Component)col.collider).GetComponent(typeof (CProjectileScript)) as CProjectileScript);
+			CProjectileScript ball=col.collider.GetComponent<CProjectileScript>();
 
 			// A ball that has already bounced neither scores nor destroys the target.
 			if(ball.firstBounce==false)

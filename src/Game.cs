@@ -164,9 +164,9 @@ public class CGame : MonoBehaviour, IEventListener
 		score = CGameData.Instance.score;
 		oldScore = score;
 		ball = GameObject.Find("ball");
-		ballScript = ball.GetComponent(typeof(CProjectileScript)) as CProjectileScript;
+		ballScript = ball.GetComponent<CProjectileScript>();
 		golfClub = GameObject.Find("golfClub");
-		clubScript = golfClub.GetComponent(typeof(CGolfClub)) as CGolfClub;
+		clubScript = golfClub.GetComponent<CGolfClub>();
 		Quaternion curRotation = Quaternion.identity;
 		curRotation.eulerAngles = new Vector3(270f,128,0);
 		if(PlayerPrefs.GetString("Gender") == "f")
@@ -181,9 +181,9 @@ public class CGame : MonoBehaviour, IEventListener
 			Instantiate(male_golfer, new Vector3(9.5F,0,10.2F), curRotation);
 			galvolia = GameObject.Find("maleGolfer(Clone)");
 		}
-		galvoliaScript = galvolia.GetComponent(typeof(CGalvolia)) as CGalvolia;
-		camController = GameObject.Find("cameras").GetComponent(typeof(CCameraController)) as CCameraController;
-		gui = GameObject.Find("gameGUI").GetComponent(typeof(CGolfGui)) as CGolfGui;
+		galvoliaScript = galvolia.GetComponent<CGalvolia>();
+		camController = GameObject.Find("cameras").GetComponent<CCameraController>();
+		gui = GameObject.Find("gameGUI").GetComponent<CGolfGui>();
 		createLevel(level);
 		ballScript.setTarget(targetPrefab);
 		camController.selectCamera(INTRO_CAM);
