@@ -15,8 +15,8 @@ public class CCameraScript : MonoBehaviour
 	/// </summary>
 	public void rotateCameraAroundPoint(Transform point, float angle, float radius)
 	{
-		float x1 = Mathf.Cos(0.017453292f * angle) * radius;
-		float z1 = Mathf.Sin(0.017453292f * angle) * radius;
+		float x1 = Mathf.Cos(Mathf.Deg2Rad * angle) * radius;
+		float z1 = Mathf.Sin(Mathf.Deg2Rad * angle) * radius;
 		transform.position = new Vector3(point.position.x - x1, transform.position.y, point.position.z - z1);
 		transform.LookAt(point);
 	}

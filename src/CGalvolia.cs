@@ -130,8 +130,8 @@ public class CGalvolia : MonoBehaviour
 
         float x1, z1;
         // Puts the character on a circle in the XZ plane around point, keeping its height.
-        x1 = Mathf.Cos(0.017453292f * angle) * radius;
-        z1 = Mathf.Sin(0.017453292f * angle) * radius;
+        x1 = Mathf.Cos(Mathf.Deg2Rad * angle) * radius;
+        z1 = Mathf.Sin(Mathf.Deg2Rad * angle) * radius;
         x1 += point.position.x;
         z1 += point.position.z;
         
@@ -139,7 +139,7 @@ public class CGalvolia : MonoBehaviour
         transform.position = newPosition;
 
         // Atan2(x, z) gives the yaw that faces the centre point.
-        float facingAngle = Mathf.Atan2(point.position.x - transform.position.x, point.position.z - transform.position.z) * 180 / Mathf.PI;
+        float facingAngle = Mathf.Atan2(point.position.x - transform.position.x, point.position.z - transform.position.z) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, facingAngle, transform.rotation.eulerAngles.z);
     }
 }

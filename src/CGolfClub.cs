@@ -168,9 +168,8 @@ public class CGolfClub : MonoBehaviour
         float accurateAngle = angle;
 
         float x1, y1, xVel, yVel;
-        // 0.017453292 is pi/180, converting degrees to radians.
-        x1 = Mathf.Cos(0.017453292f * accurateAngle);
-        y1 = Mathf.Sin(0.017453292f * accurateAngle);
+        x1 = Mathf.Cos(Mathf.Deg2Rad * accurateAngle);
+        y1 = Mathf.Sin(Mathf.Deg2Rad * accurateAngle);
         xVel = x1 * power;
         yVel = y1 * power;
         // The middle component is the mean of the horizontal and vertical speeds.
@@ -290,7 +289,7 @@ public class CGolfClub : MonoBehaviour
                     {
                         // Mouse drag direction in degrees, measured from the point where input
                         // started.
-                        rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * 180 / Mathf.PI;
+                        rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * Mathf.Rad2Deg;
                         float correctedAngle = rawAngle;
                         correctedAngle -= 45;
                         angle = correctedAngle;
@@ -306,7 +305,7 @@ public class CGolfClub : MonoBehaviour
             case SLINGSHOT_CONTROL:
                 {
                     //angle calculation
-                    rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * 180 / Mathf.PI;
+                    rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * Mathf.Rad2Deg;
                     float correctedAngle = rawAngle;
                     correctedAngle -= 225;
                     if (useSmoothAngleTransition)
@@ -367,7 +366,7 @@ public class CGolfClub : MonoBehaviour
                         targetAngle = angle;
                         float inputY = mouseStartPos.y - Input.mousePosition.y;
                         float inputX = mouseStartPos.x - Input.mousePosition.x;
-                        rawAngle = Mathf.Atan2(inputY, inputX) * 180 / Mathf.PI;
+                        rawAngle = Mathf.Atan2(inputY, inputX) * Mathf.Rad2Deg;
 
                         // Within 88..92 degrees the drag snaps to straight, giving no aim change.
                         if (!useFineAngle && rawAngle > DEADZONE_LEFT && rawAngle < DEADZONE_RIGHT)

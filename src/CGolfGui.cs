@@ -117,7 +117,7 @@ public class CGolfGui : MonoBehaviour
         Vector2 pivot = new Vector2(startTouch.x, startTouch.y);
         // The +90 turns the image, which is drawn downward, to point from the start touch toward
         // the finger.
-        float angle = Mathf.Atan2((startTouch.y) - (Screen.height - Input.mousePosition.y), startTouch.x  - Input.mousePosition.x) * 180 / Mathf.PI;
+        float angle = Mathf.Atan2((startTouch.y) - (Screen.height - Input.mousePosition.y), startTouch.x  - Input.mousePosition.x) * Mathf.Rad2Deg;
         angle += 90;
         GUIUtility.RotateAroundPivot(angle, pivot);
         GUI.DrawTexture(drawRect, thumbShadowLine);

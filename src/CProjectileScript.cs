@@ -105,7 +105,7 @@ public class CProjectileScript : MonoBehaviour
 		transform.rotation=Quaternion.identity;
 		
 		transform.position=startPos;
-		constantForce.relativeForce=new Vector3(0,0,0);
+		constantForce.relativeForce=Vector3.zero;
 		gotHit=false;
 		flightDistance=0f;
 		firstBounce=false;
@@ -154,7 +154,7 @@ public class CProjectileScript : MonoBehaviour
 		}
 
 		// A launched ball that has nearly stopped counts as landed, so its distance is recorded.
-		if(gotHit && isVelocityInRange(new Vector3(0,0,0),new Vector3(1f,-1f,1f))==true)
+		if(gotHit && isVelocityInRange(Vector3.zero,new Vector3(1f,-1f,1f))==true)
 		{
 			firstBounce=true;
 				
@@ -216,7 +216,7 @@ public class CProjectileScript : MonoBehaviour
 		firstBounce=true;
 		audio.Play();
 		// Stops any curve force so the ball falls straight after the bounce.
-		constantForce.relativeForce=new Vector3(0,0,0);	
+		constantForce.relativeForce=Vector3.zero;	
 		
 	}
 

@@ -199,7 +199,7 @@ public class CGame : MonoBehaviour, IEventListener
 		camController.cameras[INTRO_CAM].transform.rotation = camController.cameras[CLUB_CAM].transform.rotation;
 		// Must run before maxPower is set, because it fills ballScreenPos used below.
 		updateScreenSwingBox();
-		if (clubScript.controlType != 1)
+		if (clubScript.controlType != CGolfClub.FLICK_CONTROL)
 		{
 			// Power range is the screen distance above the ball minus a margin, e.g. 800 high with
 			// the ball at 200 gives 520.
@@ -899,7 +899,7 @@ public class CGame : MonoBehaviour, IEventListener
 		ballScript.reset();
 		camController.selectCamera(CLUB_CAM);
 		camController.resetAllCameras();
-		if(clubScript.controlType == 2)
+		if(clubScript.controlType == CGolfClub.SLINGSHOT_CONTROL)
 		{
 			camController.setCurCameraWatch(false);
 		}
