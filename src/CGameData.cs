@@ -285,11 +285,9 @@ public class CGameData : IEventListener
         if (!MyGalvolia.isAwardCompleted(id))
         {
             Achievement achievement = MyGalvolia.getAchievement(id);
-            EventCreateDialogBox evt = new EventCreateDialogBox("Achievement!\n" + achievement.name);
-            EventManager.instance.QueueEvent(evt);
+            EventManager.instance.QueueEvent(new EventCreateDialogBox("Achievement!\n" + achievement.name));
 
-            EventAchievement evt2 = new EventAchievement(achievement.ToString());
-            EventManager.instance.QueueEvent(evt2);
+            EventManager.instance.QueueEvent(new EventAchievement(achievement.ToString()));
         }
 
         MyGalvolia.awardAchievement(id);

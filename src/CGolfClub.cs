@@ -165,18 +165,14 @@ public class CGolfClub : MonoBehaviour
 
     public Vector3 getPreSwingTrajectory()
     {
-        float accurateAngle = angle;
-
         float x1, y1, xVel, yVel;
-        x1 = Mathf.Cos(Mathf.Deg2Rad * accurateAngle);
-        y1 = Mathf.Sin(Mathf.Deg2Rad * accurateAngle);
+        x1 = Mathf.Cos(Mathf.Deg2Rad * angle);
+        y1 = Mathf.Sin(Mathf.Deg2Rad * angle);
         xVel = x1 * power;
         yVel = y1 * power;
         // The middle component is the mean of the horizontal and vertical speeds.
         float yVel2 = (xVel + yVel) / 2;
-        Vector3 velocities = new Vector3(xVel, yVel2, yVel);
-
-        return velocities;
+        return new Vector3(xVel, yVel2, yVel);
     }
 
     private void fixAngle()
@@ -290,9 +286,7 @@ public class CGolfClub : MonoBehaviour
                         // Mouse drag direction in degrees, measured from the point where input
                         // started.
                         rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * Mathf.Rad2Deg;
-                        float correctedAngle = rawAngle;
-                        correctedAngle -= 45;
-                        angle = correctedAngle;
+                        angle = rawAngle - 45;
                         float deltaMouseY = Mathf.Abs(Input.mousePosition.y - mouseStartPos.y);
                         float yPercentage = deltaMouseY / Screen.height;
                         // Power scales with vertical drag as a fraction of screen height divided
@@ -306,8 +300,7 @@ public class CGolfClub : MonoBehaviour
                 {
                     //angle calculation
                     rawAngle = Mathf.Atan2(Input.mousePosition.y - mouseStartPos.y, Input.mousePosition.x - mouseStartPos.x) * Mathf.Rad2Deg;
-                    float correctedAngle = rawAngle;
-                    correctedAngle -= 225;
+                    float correctedAngle = rawAngle - 225;
                     if (useSmoothAngleTransition)
                     {
                         smoothAngleTransition(correctedAngle);

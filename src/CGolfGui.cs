@@ -114,12 +114,11 @@ public class CGolfGui : MonoBehaviour
         Vector2 pivotPoint = new Vector2(startTouch.x, startTouch.y);
         float length = Vector3.Distance(startTouch, Input.mousePosition);
         Rect drawRect = new Rect(pivotPoint.x - imgSize.x * 0.5f, pivotPoint.y, imgSize.x, length);
-        Vector2 pivot = new Vector2(startTouch.x, startTouch.y);
         // The +90 turns the image, which is drawn downward, to point from the start touch toward
         // the finger.
         float angle = Mathf.Atan2((startTouch.y) - (Screen.height - Input.mousePosition.y), startTouch.x  - Input.mousePosition.x) * Mathf.Rad2Deg;
         angle += 90;
-        GUIUtility.RotateAroundPivot(angle, pivot);
+        GUIUtility.RotateAroundPivot(angle, pivotPoint);
         GUI.DrawTexture(drawRect, thumbShadowLine);
 
         GUI.matrix = backupMatrix;

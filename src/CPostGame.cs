@@ -49,8 +49,7 @@ public class CPostGame : MonoBehaviour
 		// one lower.
 		int postLevel=levelComplete==true?CGameData.Instance.level-1:CGameData.Instance.level;
 
-		float score = CGameData.Instance.levelComplete;
-		if (CGameData.Instance.isLevelComplete(score))
+		if (CGameData.Instance.isLevelComplete(CGameData.Instance.levelComplete))
 		{
 			MyGalvolia.postScoreToServer(CGameData.Instance.score,postLevel);
 		}
@@ -150,21 +149,16 @@ public class CPostGame : MonoBehaviour
 			// Same rule as postLevel in Start, except level 1 is never shown as level 0.
 			int printLevel=CGameData.Instance.level<=1||levelComplete==false?CGameData.Instance.level:CGameData.Instance.level-1;
 			
-			string lvlText="LEVEL "+ printLevel;
-			uiLevelName.Text=lvlText;
+			uiLevelName.Text="LEVEL "+ printLevel;
 			
-			string perText=CGameData.Instance.levelComplete+"%";
-			uiLevelPercentage.Text=perText;
+			uiLevelPercentage.Text=CGameData.Instance.levelComplete+"%";
 			
 			// Each remaining ball is worth 100, e.g. 3 balls shows a bonus of 300.
-			string bonusText="Ball Bonus: " + CGameData.Instance.numBalls*100;
-			uiBallBonus.Text=bonusText;
+			uiBallBonus.Text="Ball Bonus: " + CGameData.Instance.numBalls*100;
 			
-			string accText="Accuracy: " + CGameData.Instance.accuracy.ToString("N2") + "%";
-			uiAccuracy.Text=accText;
+			uiAccuracy.Text="Accuracy: " + CGameData.Instance.accuracy.ToString("N2") + "%";
 			
-			string scoreText="Score: " + CGameData.Instance.score;
-			uiLevelScore.Text=scoreText;
+			uiLevelScore.Text="Score: " + CGameData.Instance.score;
 			
 		}else{
 			

@@ -151,8 +151,7 @@ public class CTarget : MonoBehaviour
 					CGameData.Instance.awardAchievement(CGameData.ACHIEVEMENT_LONG_SHOT);
 				}
 
-				EventTargetHit e=new EventTargetHit();
-				EventManager.instance.QueueEvent(e);
+				EventManager.instance.QueueEvent(new EventTargetHit());
 				
 				Destroy(gameObject);
 			}

@@ -318,8 +318,7 @@ public class CGame : MonoBehaviour, IEventListener
 			camController.startCurCameraPath(true);
 			startGame = false;
 			
-			Vector3 test1 = camController.cameras[INTRO_CAM].transform.eulerAngles;
-			if(test1.y > 92) camTurningRight = true;
+			if(camController.cameras[INTRO_CAM].transform.eulerAngles.y > 92) camTurningRight = true;
 			
 		}
 		
@@ -332,8 +331,7 @@ public class CGame : MonoBehaviour, IEventListener
 			gui.showAimingTools = false;
 			if(!gui.skyView)
 			{
-				Vector3 test2 = camController.cameras[CLUB_CAM].transform.eulerAngles;
-				if(test2.y > 345)
+				if(camController.cameras[CLUB_CAM].transform.eulerAngles.y > 345)
 					camController.alignCameraAngles(INTRO_CAM, CLUB_CAM, false);
 				else
 					camController.alignCameraAngles(CLUB_CAM);
@@ -357,19 +355,16 @@ public class CGame : MonoBehaviour, IEventListener
 					if(camTurningRight)
 					{
 						camController.rotateCurCameraToAngle(new Vector3(0,65,0), 0.05f);
-						Vector3 test3 = camController.cameras[INTRO_CAM].transform.eulerAngles;
-						if(test3.y >= 65)
+						if(camController.cameras[INTRO_CAM].transform.eulerAngles.y >= 65)
 						{
-							Vector3 test4 = camController.cameras[INTRO_CAM].transform.eulerAngles;
-							if(test4.y < 92)
+							if(camController.cameras[INTRO_CAM].transform.eulerAngles.y < 92)
 								camTurningRight = false;
 						}
 					}
 					else
 					{
 						camController.rotateCurCameraToAngle(new Vector3(0,10,0), -0.5f);
-						Vector3 test5 = camController.cameras[INTRO_CAM].transform.eulerAngles;
-						if(test5.y <= 10)
+						if(camController.cameras[INTRO_CAM].transform.eulerAngles.y <= 10)
 							camTurningRight = true;
 					}
 				}
@@ -870,8 +865,7 @@ public class CGame : MonoBehaviour, IEventListener
 		// The "Level N" message appears only when no tutorial was queued.
 		if(!evt.isTutorialSet())
 		{
-			EventCreateDialogBox evt2 = new EventCreateDialogBox("Level " + curLevel);
-			EventManager.instance.QueueEvent(evt2);
+			EventManager.instance.QueueEvent(new EventCreateDialogBox("Level " + curLevel));
 		}
 	}
   
