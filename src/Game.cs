@@ -66,7 +66,7 @@ public class CGame : MonoBehaviour, IEventListener
 	
 	float curCamAngle;
 	float startCamAngle;
-	Vector3 cameraAngle;
+	Vector3 preSwingTrajectory;
 	Vector3 camRotateOrigin;
 	Vector3 aimPointer;
 	Vector3 ballScreenPos;
@@ -574,8 +574,8 @@ public class CGame : MonoBehaviour, IEventListener
 	private void doPreSwingTrajectory()
 	{
 		
-		cameraAngle = clubScript.getPreSwingTrajectory();
-		aimPointer = cameraAngle;
+		preSwingTrajectory = clubScript.getPreSwingTrajectory();
+		aimPointer = preSwingTrajectory;
 		lineRenderer.SetPosition(0, aimPointer);
 		lineRenderer.SetPosition(1, ball.transform.position);
 	}
